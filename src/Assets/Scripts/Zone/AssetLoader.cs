@@ -1638,7 +1638,7 @@ public class AssetLoader : MonoBehaviour
                 if (manifest.fileName.IndexOf("Map_") >= 0
                         || manifest.fileName.IndexOf("DongResources_") >= 0)
                 {
-                    string name = GetLocalMapWWWName(this.name);
+                    string name = GetLocalMapWWWName(manifest.fileName);
                     if (name != null)
                     {
                         continue;

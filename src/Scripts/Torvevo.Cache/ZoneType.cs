@@ -1,0 +1,6 @@
+public enum ZoneType
+{
+	TutorialZone,
+	FreeZone,
+	PaidZone
+}

@@ -1,0 +1,2 @@
+level1.png
+level2.png
