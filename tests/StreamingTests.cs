@@ -235,7 +235,7 @@ public class StreamingTests : IDisposable
 		Assert.True(m.HasDongInZoneType(15, 12, ZoneType.FreeZone));
 		Assert.True(m.HasDongInZoneType(4, 4, ZoneType.PaidZone));
 		Assert.False(m.HasDongInZoneType(4, 4, ZoneType.FreeZone));
-		Assert.False(m.HasDongInZoneType(3, 1, ZoneType.TutorialZone));
+		Assert.False(m.HasDongInZoneType(3, 1, ZoneType.TutorialZone) || m.HasDongInZoneType(1, 3, ZoneType.TutorialZone));
 		Assert.False(m.IsPaidZone(7, 7) || m.IsFreeZone(7, 7) || m.IsTutorialZone(7, 7));
 	}
 
