@@ -43,12 +43,7 @@ namespace UnityEngine
 
 	public enum QualityLevel
 	{
-		Fastest,
-		Fast,
-		Simple,
-		Good,
-		Beautiful,
-		Fantastic
+		Good
 	}
 
 	public static class QualitySettings

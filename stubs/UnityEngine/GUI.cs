@@ -31,16 +31,13 @@ namespace UnityEngine
 
 	public class GUIStyle
 	{
-		public string name;
 	}
 
 	public class GUISkin : ScriptableObject
 	{
 		public GUIStyle GetStyle(string styleName)
 		{
-			GUIStyle s = new GUIStyle();
-			s.name = styleName;
-			return s;
+			return new GUIStyle();
 		}
 	}
 
