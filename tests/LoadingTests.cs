@@ -75,6 +75,7 @@ public class LoadingTests : IDisposable
 		foreach (string folder in folders)
 		{
 			Assert.Equal(folder, ((TextAsset)AssetLoader.Load("TutorialAssets/Door.txt", typeof(TextAsset))).text);
+			Assert.Equal(folder, ((TextAsset)AssetLoader.LoadIfAvailable("TutorialAssets/Door.txt", typeof(TextAsset))).text);
 			File.Delete(Path.Combine(this.game.content, "Assets/" + folder + "TutorialAssets/Door.txt"));
 		}
 		Assert.Null(AssetLoader.Load("TutorialAssets/Door.txt", typeof(TextAsset)));

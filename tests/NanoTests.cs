@@ -51,11 +51,11 @@ public class NanoTests : IDisposable
 		file.Position = 0;
 		EffectScript effect = new EffectScript();
 		effect.ReadEffect(new BinaryReader(file), version);
-		Assert.Equal(version >= 3 ? "Explosion" : null, effect.effectName?.TrimEnd('\0'));
-		Assert.Equal(version >= 2 ? "explosion.nif" : null, effect.nifFileName?.TrimEnd('\0'));
+		Assert.Equal(version >= 3 ? "Explosion" : null, effect.effectName);
+		Assert.Equal(version >= 2 ? "explosion.nif" : null, effect.nifFileName);
 		Assert.Equal(2.5f, effect.maxTimer);
 		EffectScript.ParticleKey key = Assert.Single(effect.particleKeys);
-		Assert.Equal("Spark", key.m_strParticleName.TrimEnd('\0'));
+		Assert.Equal("Spark", key.m_strParticleName);
 		Assert.Equal(2, key.scriptKeyCount);
 		Assert.Equal(new[] { 1.5f, 1f, 2f, 3f, 7f }, new[] { key.scriptKeys[1].time, key.scriptKeys[1].translate.x, key.scriptKeys[1].translate.y, key.scriptKeys[1].translate.z, key.scriptKeys[1].genType });
 		Assert.Equal(file.Length, file.Position);

@@ -1,7 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using Mode = AssetLoader.Mode;
@@ -190,9 +195,36 @@ public class StreamingTests : IDisposable
 			Game.SetPrivate("hasBaseUrl_", false);
 			this.game.Write("assetInfo.php", answer);
 			this.game.loader.StartCoroutine(AssetLoader.DoBaseUrlLookup());
-			Assert.True(this.game.Run(() => AssetLoader.HasBaseUrl, 100));
+			Assert.True(this.game.Run(() => AssetLoader.HasBaseUrl));
 			Assert.Equal(answer == "" ? Application.dataPath + "/" : answer, AssetLoader.BaseUrl);
 		}
+	}
+
+	[Fact]
+	public void BaseUrlLookupWaitsForARetryThatTakesLongerThanItsPause()
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+		free.Stop();
+		HttpListener server = new HttpListener();
+		server.Prefixes.Add(url);
+		server.Start();
+		Task.Run(() =>
+		{
+			HttpListenerResponse failed = server.GetContext().Response;
+			failed.StatusCode = 500;
+			failed.Close();
+			HttpListenerResponse slow = server.GetContext().Response;
+			Thread.Sleep(1000);
+			slow.Close(Encoding.UTF8.GetBytes(this.game.content + "/"), false);
+		});
+		Application.platform = RuntimePlatform.WindowsWebPlayer;
+		Application.dataPath = url;
+		this.game.Start();
+		Assert.True(this.game.Run(() => AssetLoader.HasBaseUrl));
+		Assert.Equal(this.game.content + "/", AssetLoader.BaseUrl);
+		server.Stop();
 	}
 
 	[Fact]

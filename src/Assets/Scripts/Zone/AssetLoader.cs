@@ -418,8 +418,12 @@ public class AssetLoader : MonoBehaviour
                 }
                 else
                 {
-                    Logger.LogError("Thread Failed to load " + path + " - OBJECT WAS: " + obj + " in " + bundle);
-                    return null;
+                    r = www.Load(obj, t);
+                    if (r == null)
+                    {
+                        Logger.LogError("Thread Failed to load " + path + " - OBJECT WAS: " + obj + " in " + bundle);
+                    }
+                    return r;
                 }
             }
             else
@@ -449,9 +453,12 @@ public class AssetLoader : MonoBehaviour
         string n;
         if (Application.isEditor)
         {
-			if (System.IO.File.Exists(path))
+			foreach (string folder in new string[] { "cnGUISkin/", "_ExternalAssets/", "_BuildProducts/", "_BuildProducts/Player/", "" })
 			{
-            	return Load(path, type);
+				if (System.IO.File.Exists(Application.dataPath + "/" + folder + path))
+				{
+					return Load(path, type);
+				}
 			}
             Logger.LogWarning("Could not find asset at path " + path);
             return null;
@@ -1891,6 +1898,7 @@ public class AssetLoader : MonoBehaviour
         {
             i++;
             baseUrlRequest = new WWW(filename);
+            yield return baseUrlRequest;
             if (i > 5)
             {
                 break;

@@ -17,7 +17,7 @@ public class ImportUtilities
 	{
 		IntPtr intPtr = Marshal.AllocHGlobal(bytesToRead);
 		Marshal.Copy(byteArray, 0, intPtr, bytesToRead);
-		stringIn = Marshal.PtrToStringAnsi(intPtr, bytesToRead);
+		stringIn = Marshal.PtrToStringAnsi(intPtr, bytesToRead).TrimEnd('\0');
 		Marshal.FreeHGlobal(intPtr);
 	}
 
