@@ -36,10 +36,10 @@ public class ResourceLocator
 				wwwName = string.Format("DongResources_{0,2:00}_{1,2:00}.resourceFile", i, j);
 				if (localized.local != localized.LANGUAGE.L_ENG)
 				{
-					string localMapWWWName2 = AssetLoader.GetLocalMapWWWName(wwwName);
-					if (localMapWWWName2 != null)
+					string localMapWWWName = AssetLoader.GetLocalMapWWWName(wwwName);
+					if (localMapWWWName != null)
 					{
-						wwwName = localMapWWWName2;
+						wwwName = localMapWWWName;
 					}
 				}
 				assetBundle = (AssetBundle)AssetLoader.m_LoadWWWClasses[wwwName];
@@ -73,29 +73,29 @@ public class ResourceLocator
 
 	public static bool LocateWWWResource(string input, out string wwwName, out string resourceName)
 	{
-		AssetBundle assetBundle = (AssetBundle)AssetLoader.m_LoadWWWClasses["CharacterCreation.resourceFile"];
-		AssetBundle assetBundle2 = (AssetBundle)AssetLoader.m_LoadWWWClasses["CharacterSelection.resourceFile"];
-		AssetBundle assetBundle3 = (AssetBundle)AssetLoader.m_LoadWWWClasses["Effects.resourceFile"];
-		AssetBundle assetBundle4 = (AssetBundle)AssetLoader.m_LoadWWWClasses["Nano.resourceFile"];
-		AssetBundle assetBundle5 = (AssetBundle)AssetLoader.m_LoadWWWClasses["Tutorial.resourceFile"];
-		AssetBundle assetBundle6 = (AssetBundle)AssetLoader.m_LoadWWWClasses["CharTexture.resourceFile"];
-		AssetBundle assetBundle7 = (AssetBundle)AssetLoader.m_LoadWWWClasses["NpcTexture.resourceFile"];
-		AssetBundle assetBundle8 = (AssetBundle)AssetLoader.m_LoadWWWClasses["FutureNano.resourceFile"];
+		AssetBundle characterCreationBundle = (AssetBundle)AssetLoader.m_LoadWWWClasses["CharacterCreation.resourceFile"];
+		AssetBundle characterSelectionBundle = (AssetBundle)AssetLoader.m_LoadWWWClasses["CharacterSelection.resourceFile"];
+		AssetBundle effectsBundle = (AssetBundle)AssetLoader.m_LoadWWWClasses["Effects.resourceFile"];
+		AssetBundle nanoBundle = (AssetBundle)AssetLoader.m_LoadWWWClasses["Nano.resourceFile"];
+		AssetBundle tutorialBundle = (AssetBundle)AssetLoader.m_LoadWWWClasses["Tutorial.resourceFile"];
+		AssetBundle charTextureBundle = (AssetBundle)AssetLoader.m_LoadWWWClasses["CharTexture.resourceFile"];
+		AssetBundle npcTextureBundle = (AssetBundle)AssetLoader.m_LoadWWWClasses["NpcTexture.resourceFile"];
+		AssetBundle futureNanoBundle = (AssetBundle)AssetLoader.m_LoadWWWClasses["FutureNano.resourceFile"];
 		resourceName = input;
 		if (resourceName.StartsWith("bgm/"))
 		{
-			AssetBundle assetBundle9 = (AssetBundle)AssetLoader.m_LoadWWWClasses["LobbyMusic.resourceFile"];
-			AssetBundle assetBundle10 = (AssetBundle)AssetLoader.m_LoadWWWClasses["FutureMusic.resourceFile"];
-			AssetBundle assetBundle11 = (AssetBundle)AssetLoader.m_LoadWWWClasses["PastMusic.resourceFile"];
-			if (assetBundle9 && assetBundle9.Contains(resourceName))
+			AssetBundle lobbyMusicBundle = (AssetBundle)AssetLoader.m_LoadWWWClasses["LobbyMusic.resourceFile"];
+			AssetBundle futureMusicBundle = (AssetBundle)AssetLoader.m_LoadWWWClasses["FutureMusic.resourceFile"];
+			AssetBundle pastMusicBundle = (AssetBundle)AssetLoader.m_LoadWWWClasses["PastMusic.resourceFile"];
+			if (lobbyMusicBundle && lobbyMusicBundle.Contains(resourceName))
 			{
 				wwwName = "LobbyMusic.resourceFile";
 			}
-			else if (assetBundle10 && assetBundle10.Contains(resourceName))
+			else if (futureMusicBundle && futureMusicBundle.Contains(resourceName))
 			{
 				wwwName = "FutureMusic.resourceFile";
 			}
-			else if (assetBundle11 && assetBundle11.Contains(resourceName))
+			else if (pastMusicBundle && pastMusicBundle.Contains(resourceName))
 			{
 				wwwName = "PastMusic.resourceFile";
 			}
@@ -121,25 +121,25 @@ public class ResourceLocator
 				wwwName = "";
 			}
 		}
-		else if (input.IndexOf("CC Sound/") == 0 || input.IndexOf("ui sound") == 0 || input.IndexOf("CharacterCreationAssets") == 0 || (assetBundle != null && assetBundle.Contains(resourceName)))
+		else if (input.IndexOf("CC Sound/") == 0 || input.IndexOf("ui sound") == 0 || input.IndexOf("CharacterCreationAssets") == 0 || (characterCreationBundle != null && characterCreationBundle.Contains(resourceName)))
 		{
 			wwwName = "CharacterCreation.resourceFile";
 		}
-		else if (input.IndexOf("Prefabs/Particle/EffectScripts") == 0 || (assetBundle3 != null && assetBundle3.Contains(resourceName)))
+		else if (input.IndexOf("Prefabs/Particle/EffectScripts") == 0 || (effectsBundle != null && effectsBundle.Contains(resourceName)))
 		{
 			wwwName = "Effects.resourceFile";
 		}
-		else if (input.IndexOf("TutorialAssets/Shaders/") == 0 || (assetBundle2 != null && assetBundle2.Contains(resourceName)))
+		else if (input.IndexOf("TutorialAssets/Shaders/") == 0 || (characterSelectionBundle != null && characterSelectionBundle.Contains(resourceName)))
 		{
 			wwwName = "CharacterSelection.resourceFile";
 		}
-		else if (input.IndexOf("TutorialAssets/") == 0 || input.IndexOf("Tut Sound/") == 0 || (assetBundle5 != null && assetBundle5.Contains(resourceName)))
+		else if (input.IndexOf("TutorialAssets/") == 0 || input.IndexOf("Tut Sound/") == 0 || (tutorialBundle != null && tutorialBundle.Contains(resourceName)))
 		{
 			wwwName = "Tutorial.resourceFile";
 		}
 		else if (input.IndexOf("Texture") == 0 || input.IndexOf("texture") == 0 || input.IndexOf(".dds") != -1)
 		{
-			if (assetBundle6 && assetBundle6.Contains(resourceName))
+			if (charTextureBundle && charTextureBundle.Contains(resourceName))
 			{
 				wwwName = "CharTexture.resourceFile";
 			}
@@ -148,9 +148,9 @@ public class ResourceLocator
 				wwwName = "NpcTexture.resourceFile";
 			}
 		}
-		else if (input.IndexOf("Nano") == 0 || input.IndexOf("nano") == 0 || (assetBundle8 != null && (assetBundle8.Contains(resourceName) || assetBundle8.Contains(resourceName))))
+		else if (input.IndexOf("Nano") == 0 || input.IndexOf("nano") == 0 || (futureNanoBundle != null && (futureNanoBundle.Contains(resourceName) || futureNanoBundle.Contains(resourceName))))
 		{
-			if (assetBundle8 != null && (assetBundle8.Contains(resourceName) || assetBundle8.Contains(resourceName)))
+			if (futureNanoBundle != null && (futureNanoBundle.Contains(resourceName) || futureNanoBundle.Contains(resourceName)))
 			{
 				wwwName = "FutureNano.resourceFile";
 			}
@@ -169,12 +169,12 @@ public class ResourceLocator
 		}
 		else
 		{
-			string text = "Freearea_shared.resourceFile";
-			AssetBundle assetBundle12 = (AssetBundle)AssetLoader.m_LoadWWWClasses[text];
-			if (assetBundle12 && assetBundle12.Contains(resourceName))
+			string freeAreaSharedName = "Freearea_shared.resourceFile";
+			AssetBundle freeAreaSharedBundle = (AssetBundle)AssetLoader.m_LoadWWWClasses[freeAreaSharedName];
+			if (freeAreaSharedBundle && freeAreaSharedBundle.Contains(resourceName))
 			{
 				Logger.Log("Using free zone shared file");
-				wwwName = text;
+				wwwName = freeAreaSharedName;
 			}
 			else if (ResourceLocator.CheckWorldShared(resourceName, out wwwName))
 			{
