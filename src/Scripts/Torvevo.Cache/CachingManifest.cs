@@ -136,48 +136,46 @@ public class CachingManifest : ScriptableObject
 
 	public int GetVersion(string fileName)
 	{
-		int num = 0;
-		num = this.GetVersionInternal(this.m_CharacterCreation, fileName);
-		if (num != 0)
+		int version = this.GetVersionInternal(this.m_CharacterCreation, fileName);
+		if (version != 0)
 		{
-			return num;
+			return version;
 		}
-		num = this.GetVersionInternal(this.m_Tutorial, fileName);
-		if (num != 0)
+		version = this.GetVersionInternal(this.m_Tutorial, fileName);
+		if (version != 0)
 		{
-			return num;
+			return version;
 		}
-		num = this.GetVersionInternal(this.m_CharacterSelection, fileName);
-		if (num != 0)
+		version = this.GetVersionInternal(this.m_CharacterSelection, fileName);
+		if (version != 0)
 		{
-			return num;
+			return version;
 		}
-		num = this.GetVersionInternal(this.m_FreeZone, fileName);
-		if (num != 0)
+		version = this.GetVersionInternal(this.m_FreeZone, fileName);
+		if (version != 0)
 		{
-			return num;
+			return version;
 		}
-		num = this.GetVersionInternal(this.m_FreeZoneComplete, fileName);
-		if (num != 0)
+		version = this.GetVersionInternal(this.m_FreeZoneComplete, fileName);
+		if (version != 0)
 		{
-			return num;
+			return version;
 		}
-		num = this.GetVersionInternal(this.m_PaidZone, fileName);
-		if (num != 0)
+		version = this.GetVersionInternal(this.m_PaidZone, fileName);
+		if (version != 0)
 		{
-			return num;
+			return version;
 		}
-		num = this.GetVersionInternal(this.m_PaidZoneComplete, fileName);
-		return num;
+		return this.GetVersionInternal(this.m_PaidZoneComplete, fileName);
 	}
 
-	private int GetVersionInternal(CachingManifest.Data[] arr, string fileName)
+	private int GetVersionInternal(CachingManifest.Data[] manifests, string fileName)
 	{
-		for (int i = 0; i < arr.Length; i++)
+		for (int i = 0; i < manifests.Length; i++)
 		{
-			if (arr[i].fileName == fileName)
+			if (manifests[i].fileName == fileName)
 			{
-				return arr[i].version;
+				return manifests[i].version;
 			}
 		}
 		return 0;

@@ -34,7 +34,7 @@ public class BillboardNode : MonoBehaviour
 			BillboardNode.cameraRotation = Camera.main.transform.rotation * Quaternion.Euler(0f, 180f, 0f);
 			Vector3 forward = Camera.main.transform.forward;
 			forward.y = 0f;
-			if (forward.sqrMagnitude > 1.401298E-45f)
+			if (forward.sqrMagnitude > float.Epsilon)
 			{
 				BillboardNode.upRotation = Quaternion.LookRotation(forward) * Quaternion.Euler(0f, 180f, 0f);
 			}

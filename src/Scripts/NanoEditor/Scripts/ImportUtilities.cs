@@ -6,19 +6,19 @@ public class ImportUtilities
 {
 	public static void ConvertToType<T>(byte[] byteArray, ref T typeIn)
 	{
-		int num = Marshal.SizeOf(typeIn);
-		IntPtr intPtr = Marshal.AllocHGlobal(num);
-		Marshal.Copy(byteArray, 0, intPtr, num);
-		typeIn = (T)((object)Marshal.PtrToStructure(intPtr, typeof(T)));
-		Marshal.FreeHGlobal(intPtr);
+		int size = Marshal.SizeOf(typeIn);
+		IntPtr buffer = Marshal.AllocHGlobal(size);
+		Marshal.Copy(byteArray, 0, buffer, size);
+		typeIn = (T)Marshal.PtrToStructure(buffer, typeof(T));
+		Marshal.FreeHGlobal(buffer);
 	}
 
 	public static void ConvertToString(byte[] byteArray, ref string stringIn, int bytesToRead)
 	{
-		IntPtr intPtr = Marshal.AllocHGlobal(bytesToRead);
-		Marshal.Copy(byteArray, 0, intPtr, bytesToRead);
-		stringIn = Marshal.PtrToStringAnsi(intPtr, bytesToRead).TrimEnd('\0');
-		Marshal.FreeHGlobal(intPtr);
+		IntPtr buffer = Marshal.AllocHGlobal(bytesToRead);
+		Marshal.Copy(byteArray, 0, buffer, bytesToRead);
+		stringIn = Marshal.PtrToStringAnsi(buffer, bytesToRead).TrimEnd('\0');
+		Marshal.FreeHGlobal(buffer);
 	}
 
 	public static byte[] ReadBinaryStream(BinaryReader binReader, int size)

@@ -22,7 +22,7 @@ public class CnGuiLoadingScreenTips : MonoBehaviour
 		{
 			'\n'
 		});
-		int num = UnityEngine.Random.Range(0, this.arrTips.Length - 1);
-		return this.arrTips[num];
+		int index = UnityEngine.Random.Range(0, this.arrTips.Length - 1);
+		return this.arrTips[index];
 	}
 }
