@@ -813,7 +813,7 @@ public class AssetLoader : MonoBehaviour
                 }
                 if (resetTries > 20)
                 {
-                    if ((int)localized.local != 0 && url.IndexOf(localized.attachFolderNameStr[(int)localized.local]) > 0)
+                    if (localized.local != localized.LANGUAGE.L_ENG && url.IndexOf(localized.attachFolderNameStr[(int)localized.local]) > 0)
                     {
                         break;
                     }
@@ -1004,7 +1004,7 @@ public class AssetLoader : MonoBehaviour
     //-------------------------------------------------------------------------
     void MiniScreen()
 	{
-        Rect p = new Rect(Screen.width - (10 + kColumnWidth), 361, 150, 30);
+        Rect p = new Rect(Screen.width - (10 + kColumnWidth), 361, kColumnWidth, 30);
 		GUI.BeginGroup(p);
         
         // should show the past first if we're loading it
@@ -1187,7 +1187,7 @@ public class AssetLoader : MonoBehaviour
 		GUI.Box(r, "", MenuFrame );
         if (bSetLocalState  && strGameTips.Equals(""))
         {
-			if(localized.bIsFontLoad && (int)localized.local !=0 || (int)localized.local ==0 )
+			if(localized.bIsFontLoad && localized.local != localized.LANGUAGE.L_ENG || localized.local == localized.LANGUAGE.L_ENG )
 			{
 	            CnGuiLoadingScreenTips tip = this.GetComponent(typeof(CnGuiLoadingScreenTips)) as CnGuiLoadingScreenTips;
 	            if (tip)
@@ -1640,7 +1640,7 @@ public class AssetLoader : MonoBehaviour
             CachingManifest.Data manifest = manifests[i];
 
             //auto localization for map files.
-            if ((int)localized.local != 0)
+            if (localized.local != localized.LANGUAGE.L_ENG)
             {
                 if (manifest.fileName.IndexOf("Map_") >= 0
                         || manifest.fileName.IndexOf("DongResources_") >= 0)
@@ -1724,7 +1724,7 @@ public class AssetLoader : MonoBehaviour
             foreach (CachingManifest.Data manifest in manifests)
             {
                 //autolocalize
-                if ((int)localized.local != 0)
+                if (localized.local != localized.LANGUAGE.L_ENG)
                 {
                     if (manifest.fileName.IndexOf("Map_") >= 0
                         || manifest.fileName.IndexOf("DongResources_") >= 0)
